@@ -59,6 +59,12 @@ public class Game
         return Engine.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
     }
 
+    // The scene loaded last.
+    public string Scene
+    {
+        get { return Output.ToString().Split('\n').Last(line => line.StartsWith("Scene ")).Substring(6).Trim(); }
+    }
+
     public int Coins
     {
         get { return Get<CoinPanel>().GetCoin(); }
