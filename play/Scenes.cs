@@ -161,7 +161,7 @@ public static class Scenes
         main.btnRestart = Img("btnRestart", main.resultLevelPanel.gameObject, sprite: @"Result\btnRestart");
         main.coinPanel = Coins();
         main.scorePanel = Add<ScorePanel>("ScorePanel", m);
-        main.scorePanel.txtScore = Txt("txtScore", main.scorePanel.gameObject);
+        main.scorePanel.txtScore = Txt("txtLevelScore", main.scorePanel.gameObject);
         main.flyCoin = Fly();
         main.audioRedToolClick = Sound("RedToolClick", m);
         main.audioLifeLost = Sound("LifeLost", m);

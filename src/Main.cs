@@ -93,7 +93,8 @@ public class Main : MonoBehaviour
         highScore = Profile.Instance.GetLevelScore(currentLevel);
         scorePanel.SetScore(0);
         // Help mode changes the rules. A timeout resets the dragged objects instead of costing a
-        // life, and spawning waits on HelpStage.
+        // life, and spawning waits on HelpStage. Every other level clears it.
+        Profile.Instance.HelpMode = false;
         if (currentLevel == 1)
         {
             helpMode = true;
@@ -551,6 +552,7 @@ public class Main : MonoBehaviour
             {
                 Destroy(item.gameObject);
             }
+            lstPerfabCharacter.Clear();
             StartLevel = true;
             levelFinished = false;
             life++;

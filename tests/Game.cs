@@ -49,6 +49,12 @@ public class Game
         return Find(name).GetComponent<Text>().text;
     }
 
+    public string Sprite(string name)
+    {
+        GameObject g = Find(name);
+        return (g.GetComponent<Image>() != null ? g.GetComponent<Image>().sprite : g.GetComponent<SpriteRenderer>().sprite).name;
+    }
+
     public bool Shown(string name)
     {
         return Engine.Objects.Any(o => o.name == name && o.activeInHierarchy);

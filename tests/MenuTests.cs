@@ -11,11 +11,6 @@ public class MenuTests
         return new Game().Do(before).Do("load SelectLevel");
     }
 
-    private static string Sprite(Game game, string name)
-    {
-        return game.Find(name).GetComponent<Image>().sprite.name;
-    }
-
     [Fact]
     public void SplashLogsTheTokenOpensTheMenuAfterTwoSecondsAndLogsPushes()
     {
@@ -88,7 +83,7 @@ public class MenuTests
         game.Do("press CoinPanel.SetCoin 1499", "press SelectLevel.StartLevel 0");
         Assert.Equal("SelectLevel", game.Scene);
         Assert.True(game.Shown("LifeLimitPanel"));
-        Assert.Equal("Bodyguard\\BodyguardAsset1", Sprite(game, "Bodyguard"));
+        Assert.Equal("Bodyguard\\BodyguardAsset1", game.Sprite("Bodyguard"));
         Assert.Matches(@"^00:29:5\d$", game.Text("txtLifeTimeDuration"));
         Assert.Matches(@"^00:29:5\d$", game.Text("txtLifeTimeDurationHeart"));
 
@@ -100,7 +95,7 @@ public class MenuTests
         Assert.False(game.Shown("LifeLimitPanel"));
         Assert.False(game.Shown("HeartTimerPanel"));
         Assert.Equal(500, game.Coins);
-        Assert.Equal("Life\\TotalHeartEnable", Sprite(game, "TotalHeart3"));
+        Assert.Equal("Life\\TotalHeartEnable", game.Sprite("TotalHeart3"));
         game.Do("press SelectLevel.StartLevel 0");
         Assert.Equal("Intro1", game.Scene);
     }
