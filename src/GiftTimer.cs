@@ -126,6 +126,7 @@ public class GiftTimer : MonoBehaviour {
             } else {
                 spinLimited =false;
                 PlayerPrefs.DeleteKey("S1");
+                PlayerPrefs.DeleteKey("shd");
             }
         }
     }
