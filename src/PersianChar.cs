@@ -4,7 +4,7 @@ using System.Text;
 /// <summary>
 /// Shapes Persian and Arabic text for a left-to-right text renderer: each letter takes its joined
 /// form (isolated, final, initial or medial) from the Unicode presentation forms, and the order is
-/// reversed.
+/// reversed, but for runs of Latin letters and digits.
 /// </summary>
 public class PersianChar
 {
@@ -41,12 +41,29 @@ public class PersianChar
         return index >= 0 && index < text.Length && forms.TryGetValue(text[index], out letter) ? letter.Value : 0;
     }
 
+    private static bool IsLeftToRight(char letter)
+    {
+        return char.IsDigit(letter) || (letter < '\u0590' && char.IsLetter(letter));
+    }
+
     public string UnityPersianText(string text)
     {
         var shaped = new StringBuilder();
         for (int i = text.Length - 1; i >= 0; i--)
         {
             int count = Forms(text, i);
+            if (IsLeftToRight(text[i]))
+            {
+                // A run of Latin letters or digits keeps its own order.
+                int start = i;
+                while (start > 0 && IsLeftToRight(text[start - 1]))
+                {
+                    start--;
+                }
+                shaped.Append(text, start, i - start + 1);
+                i = start;
+                continue;
+            }
             if (count == 0)
             {
                 shaped.Append(text[i]);
