@@ -62,17 +62,13 @@ namespace UnityEngine
             return SceneManager.Apply();
         }
 
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / FrameLength); i++) Frame();
-        }
-
         private static List<MonoBehaviour> Live()
         {
             return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
-        // Every pair of active colliders that starts to overlap tells the behaviours of both.
+        // Every pair of active colliders that starts to overlap tells the behaviours of both. The
+        // colliders come in the objects' order, so a pair is the same tuple every frame.
         private static void Trigger()
         {
             var colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>()).ToList();
@@ -80,7 +76,7 @@ namespace UnityEngine
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                     if (colliders[i].Overlaps(colliders[j]))
-                        now.Add(colliders[i].id < colliders[j].id ? Tuple.Create(colliders[i], colliders[j]) : Tuple.Create(colliders[j], colliders[i]));
+                        now.Add(Tuple.Create(colliders[i], colliders[j]));
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
             {
                 TriggerEnter(pair.Item1, pair.Item2);
