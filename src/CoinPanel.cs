@@ -94,7 +94,7 @@ public class CoinPanel : MonoBehaviour {
 
 	public void ShowAddCounterAnimation() {
 		counter += 1;
-		oldCoin = oldCoin + 1;
+		oldCoin = coin - addedCoin * (100 - counter) / 100;
 		txtCoin.text = oldCoin.ToString();
 		PlayerPrefs.SetString ("tvl16", Hashing.Encrypt (coin.ToString (), true));
 		if (counter == 100) {
@@ -106,7 +106,7 @@ public class CoinPanel : MonoBehaviour {
 
 	private void ShowDecCounterAnimation() {
 		counter += 1;
-		oldCoin = oldCoin - 1;
+		oldCoin = coin + addedCoin * (100 - counter) / 100;
 		txtCoin.text = oldCoin.ToString();
 		PlayerPrefs.SetString ("tvl16", Hashing.Encrypt (coin.ToString (), true));
 		if (counter == 100) {
@@ -121,6 +121,7 @@ public class CoinPanel : MonoBehaviour {
 			return;
 		}
 		oldCoin = coin;
+		addedCoin = _coin;
 		coin = coin + _coin;
 		addCoin = true;
 		startCounter = true;
@@ -131,6 +132,7 @@ public class CoinPanel : MonoBehaviour {
 			return;
 		}
 		oldCoin = coin;
+		addedCoin = _coin;
 		coin = coin - _coin;
 		addCoin = false;
 		startCounter = true;

@@ -72,19 +72,19 @@ public class GiftTimer : MonoBehaviour {
 	public void SetMenuGiftLimit() {
 		menuGiftLimited = true;
 		menuStartTime = System.DateTime.Now;
-		PlayerPrefs.SetString ("G1", System.DateTime.Now.ToString());
+		PlayerPrefs.SetString ("G1", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public void SetBuyCoinGiftLimit() {
 		buyCoinGiftLimited = true;
 		buyCoinStartTime = System.DateTime.Now;
-		PlayerPrefs.SetString ("B1", System.DateTime.Now.ToString());
+		PlayerPrefs.SetString ("B1", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
     public void SetSpinLimited() {
         spinLimited = true;
         spinStartTime = System.DateTime.Now;
-        PlayerPrefs.SetString("S1", Hashing.Encrypt(System.DateTime.Now.ToString(),true));
+        PlayerPrefs.SetString("S1", Hashing.Encrypt(System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture),true));
     }
 
     public void RemoveSpinLimited() {
@@ -96,7 +96,7 @@ public class GiftTimer : MonoBehaviour {
 	void Start () {
 		DontDestroyOnLoad (this.gameObject);
 		if (PlayerPrefs.HasKey ("G1")) {
-			menuStartTime = System.DateTime.Parse (PlayerPrefs.GetString ("G1"));
+			menuStartTime = System.DateTime.Parse (PlayerPrefs.GetString ("G1"), System.Globalization.CultureInfo.InvariantCulture);
 			System.TimeSpan dif = System.DateTime.Now - menuStartTime;
 			menuGiftTimer = menuTimeLimit - dif;
 			if (menuGiftTimer.TotalSeconds > 0) {
@@ -107,7 +107,7 @@ public class GiftTimer : MonoBehaviour {
 			}
 		}
 		if (PlayerPrefs.HasKey ("B1")) {
-			buyCoinStartTime = System.DateTime.Parse (PlayerPrefs.GetString ("B1"));
+			buyCoinStartTime = System.DateTime.Parse (PlayerPrefs.GetString ("B1"), System.Globalization.CultureInfo.InvariantCulture);
 			System.TimeSpan dif = System.DateTime.Now - buyCoinStartTime;
 			buyCoinGiftTimer = buyCoinTimeLimit - dif;
 			if (buyCoinGiftTimer.TotalSeconds > 0) {
@@ -118,7 +118,7 @@ public class GiftTimer : MonoBehaviour {
 			}
 		}
         if (PlayerPrefs.HasKey("S1")) {
-            spinStartTime = System.DateTime.Parse(Hashing.Decrypt(PlayerPrefs.GetString("S1"),true));
+            spinStartTime = System.DateTime.Parse(Hashing.Decrypt(PlayerPrefs.GetString("S1"),true), System.Globalization.CultureInfo.InvariantCulture);
             System.TimeSpan dif = System.DateTime.Now - spinStartTime;
             SpinTimer = buyCoinTimeLimit - dif;
             if (SpinTimer.TotalSeconds > 0) {

@@ -142,9 +142,9 @@ public class Leaderboard: MonoBehaviour {
     }
 
     public void UpdateCoin() {
-        imgLoading.gameObject.SetActive(true);
         if (playfabID == null)
             return;
+        imgLoading.gameObject.SetActive(true);
         var request = new GetUserDataRequest() {
             PlayFabId = playfabID, Keys = null
         };
@@ -166,6 +166,7 @@ public class Leaderboard: MonoBehaviour {
             }
         },
         error => {
+            OnPlayFabError(error);
         });
     }
 

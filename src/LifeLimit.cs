@@ -1,9 +1,10 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// Keeps the play lock that starts when all lives are gone. The instance survives scene loads, and
-/// the start time is kept in PlayerPrefs under "st1".
+/// the start time and the lock's length are kept in PlayerPrefs under "st1" and "lt1".
 /// </summary>
 public class LifeLimit : MonoBehaviour
 {
@@ -46,13 +47,18 @@ public class LifeLimit : MonoBehaviour
         }
         isLifeLimited = true;
         StartTime = DateTime.Now;
-        // Written in the current culture's format and read back by DateTime.Parse, so both must
-        // run under the same culture.
-        PlayerPrefs.SetString("st1", DateTime.Now.ToString());
+        // Written and read back in the invariant culture's format, so a change of the device's
+        // region between runs keeps it readable.
+        PlayerPrefs.SetString("st1", DateTime.Now.ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("lt1", TimeLimit.ToString());
     }
     private void Start()
     {
         DontDestroyOnLoad(this.gameObject);
+        if (PlayerPrefs.HasKey("lt1"))
+        {
+            TimeLimit = TimeSpan.Parse(PlayerPrefs.GetString("lt1"), CultureInfo.InvariantCulture);
+        }
         isLifeLimited = GetLifLimitStatus();
     }
     private void Update()
@@ -74,7 +80,7 @@ public class LifeLimit : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("st1"))
         {
-            StartTime = DateTime.Parse(PlayerPrefs.GetString("st1"));
+            StartTime = DateTime.Parse(PlayerPrefs.GetString("st1"), CultureInfo.InvariantCulture);
             TimeSpan activeTime = DateTime.Now - StartTime;
             LifeResetTimer = TimeLimit - activeTime;
 

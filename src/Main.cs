@@ -1,6 +1,7 @@
 using PlayFab.ClientModels;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -559,6 +560,7 @@ public class Main : MonoBehaviour
             imgLife[0].sprite = Resources.Load<Sprite>(@"Main/Heart");
             lifeLimit=false;
             LifeLimit.Instance.RemoveLifeLimit();
+            totalLife = 3;
             Profile.Instance.SetTotalLife(3);
         }
         else
@@ -600,29 +602,30 @@ public class Main : MonoBehaviour
             Bonos clonedBonos = Instantiate(mutationBonozePrefab, startPoint, transform.rotation);
             lstBonos.Add(clonedBonos);
             
+            BonosTypes clonedBonosType = bonos;
             switch (bonosType)
             {
                 case "R":
-                    bonos = BonosTypes.AllRed;
+                    clonedBonosType = BonosTypes.AllRed;
                     break;
                 case "S":
-                    bonos = BonosTypes.Slowmotion;
+                    clonedBonosType = BonosTypes.Slowmotion;
                     break;
                 case "L":
-                    bonos = BonosTypes.AddLife;
+                    clonedBonosType = BonosTypes.AddLife;
                     break;
                 case "G":
-                    bonos = BonosTypes.AllGreen;
+                    clonedBonosType = BonosTypes.AllGreen;
                     break;
             }
             clonedBonos.Exit(() =>
             {
               lstBonos.Remove(clonedBonos);
             });
-            // bonos is a field rather than a local. This callback uses whichever bonus type was
-            // read last, not necessarily the one this bonus was spawned with.
+            // Catching it makes this bonus's type the active one, which new characters then read.
             clonedBonos.Run(() =>
             {
+                bonos = clonedBonosType;
                 bonosTime = true;
                 BonosFlash.gameObject.SetActive(true);
                 Invoke("ResetBonosFlash", 0.5f);
@@ -658,17 +661,16 @@ public class Main : MonoBehaviour
                 }
 
 
-            }, bonos, speed);
+            }, clonedBonosType, speed);
         }
         else
         {
             var ctype = characterInfo[0];
             List<string> greenTools = characterInfo[1].Split(',').ToList();
             List<string> redTools = characterInfo[2].Split(',').ToList();
-            // float.Parse uses the current culture, so the decimal separator in the map must match
-            // it.
-            speed = float.Parse(characterInfo[3]);
-            nextGenerate = float.Parse(characterInfo[4]);
+            // The map's numbers use a decimal point whatever the device's region.
+            speed = float.Parse(characterInfo[3], CultureInfo.InvariantCulture);
+            nextGenerate = float.Parse(characterInfo[4], CultureInfo.InvariantCulture);
             float characotrSpeed = 1;
             // A bonus that is active when a character spawns changes that character's tools or
             // speed before it is shown.
@@ -754,6 +756,9 @@ public class Main : MonoBehaviour
     }
     private void LoseLife()
     {
+        // Two red tools can pass in one frame: once the last life is gone, the second costs nothing.
+        if (life == 0)
+            return;
         life--;
         audioLifeLost.Play();
         // This must come after the decrement: with 4 lives the slots are cleared from 3 down to 0.

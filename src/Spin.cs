@@ -98,6 +98,10 @@ public class Spin : MonoBehaviour
         }
         else
         {
+            if (imgLimit.gameObject.activeSelf)//limit has just ended, spin again
+            {
+                disableSpin = false;
+            }
             imgLimit.gameObject.SetActive(false);
             GiftTimer.Instance.RemoveSpinLimited();//remove spin limit
         }
@@ -161,7 +165,7 @@ public class Spin : MonoBehaviour
         if (aOBj.collider != null && aOBj.collider.name == "Spin_Button0")//hit spin button
         {
             showRewardMessage = false;
-            // Blocks further spins until ShowVideo re-enables them.
+            // Blocks further spins until ShowVideo, or the end of the limit, re-enables them.
             disableSpin = true;
             startSpin = true;
             rotateSpeed = UnityEngine.Random.Range(-10, -50);

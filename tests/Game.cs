@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -28,6 +29,21 @@ public class Game
     {
         Engine.Reset();
         Program.Start();
+    }
+
+    // Runs the steps with the device set to a region's number and date formats.
+    public static void InRegion(string culture, Action steps)
+    {
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     public Game Do(params string[] lines)

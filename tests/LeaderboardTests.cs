@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -86,6 +87,11 @@ public class LeaderboardTests
         PlayFabClientAPI.UpdateUserData(data, result => { }, error => { });
         game.Do("press Leaderboard.UpdateCoin");
         Assert.Equal(5000, game.Coins);
+        Assert.False(game.Shown("LoadingPanel"));
+
+        File.Delete("PlayFabServer.json");
+        game.Do("press Leaderboard.UpdateCoin");
+        Assert.True(game.Shown("ErrorPanel"));
         Assert.False(game.Shown("LoadingPanel"));
     }
 }

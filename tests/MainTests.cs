@@ -58,6 +58,16 @@ public class MainTests
     }
 
     [Fact]
+    public void TheMapReadsTheSameInARegionWithADecimalComma()
+    {
+        Game.InRegion("de-DE", () =>
+        {
+            Level(2).Do("wait 1");
+            Assert.InRange(Characters().Single().transform.position.x, -12.5f, -11);
+        });
+    }
+
+    [Fact]
     public void AChainOfRedToolsScoresTheSquareOfItsCount()
     {
         var game = Level(3).Do("wait 4.5");
@@ -149,7 +159,7 @@ public class MainTests
         game.Do("press Main.RestartGame", "wait 1");
         Assert.Equal(1, game.Output.ToString().Split("Scene Main").Length - 1);
 
-        PlayerPrefs.SetString("st1", DateTime.Now.AddMinutes(-31).ToString());
+        PlayerPrefs.SetString("st1", DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture));
         game.Do("wait 0.1");
         Assert.Equal("SelectLevel", game.Scene);
         Assert.Equal(3, game.Get<Profile>().GetTotalLife());
@@ -170,6 +180,26 @@ public class MainTests
         Assert.Equal(3, game.Get<Profile>().GetTotalLife());
         game.Do("wait 20");
         Assert.True(game.Shown("EndLevelPanel"));
+    }
+
+    [Fact]
+    public void LosingAgainAfterAPaidContinueCountsFromThreeTotalLives()
+    {
+        var game = Level(3, "press Profile.SetTotalLife 1").Do("wait 11.7", "press CoinPanel.SetCoin 1000", "press Main.GetCoinToContinue", "wait 3");
+        game.Do(Throw(Dragable(false)[0]), "wait 2.5");
+        Assert.True(game.Shown("ResultLevelPanel"));
+        Assert.Equal(2, game.Get<Profile>().GetTotalLife());
+    }
+
+    [Fact]
+    public void TwoRedToolsPassingTogetherAtTheLastLifeLeaveAContinueWithOneLife()
+    {
+        var game = Level(8).Do("wait 2");
+        game.Do(Throw(Dragable(false)[0]));
+        game.Do(Throw(Dragable(false)[0]), "wait 10");
+        Assert.True(game.Shown("ResultLevelPanel"));
+        game.Do("press CoinPanel.SetCoin 1000", "press Main.GetCoinToContinue", "wait 15");
+        Assert.True(game.Shown("ResultLevelPanel"));
     }
 
     private static void CatchBonus(Game game)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -80,7 +81,8 @@ public class MenuTests
     public void LifeLockBlocksLevelsUntilBoughtOffWithEnoughCoins()
     {
         var game = LevelMap("press Profile.SetTotalLife 0", "press LifeLimit.SetStartTime 1");
-        game.Do("press CoinPanel.SetCoin 1499", "press SelectLevel.StartLevel 0");
+        game.Restart();
+        game.Do("load SelectLevel", "press CoinPanel.SetCoin 1499", "press SelectLevel.StartLevel 0");
         Assert.Equal("SelectLevel", game.Scene);
         Assert.True(game.Shown("LifeLimitPanel"));
         Assert.Equal("Bodyguard\\BodyguardAsset1", game.Sprite("Bodyguard"));
@@ -104,7 +106,7 @@ public class MenuTests
     public void LifeLockRunningOutGivesThreeLivesBack()
     {
         var game = LevelMap("press Profile.SetTotalLife 0", "press LifeLimit.SetStartTime 1");
-        PlayerPrefs.SetString("st1", DateTime.Now.AddMinutes(-31).ToString());
+        PlayerPrefs.SetString("st1", DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture));
         game.Do("wait 0.1");
         Assert.Equal(3, game.Get<Profile>().GetTotalLife());
         game.Do("press SelectLevel.StartLevel 0");
@@ -136,9 +138,9 @@ public class MenuTests
     public void CoinPanelCountsUpToTheNewBalance()
     {
         var game = LevelMap().Do("press CoinPanel.SetCoin 100", "press CoinPanel.AddCoinAnimation 300");
-        Assert.Equal("101", game.Text("txtCoin"));
+        Assert.Equal("103", game.Text("txtCoin"));
         game.Do("wait 0.5");
-        Assert.Equal("131", game.Text("txtCoin"));
+        Assert.Equal("193", game.Text("txtCoin"));
         game.Do("wait 2");
         Assert.Equal("400", game.Text("txtCoin"));
         Assert.Equal(400, game.Coins);

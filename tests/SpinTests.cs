@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,7 +99,7 @@ public class SpinTests
         game.Do("tap 0 -4", "wait 1");
         Assert.Equal(start, Segment(game));
 
-        PlayerPrefs.SetString("S1", Hashing.Encrypt(DateTime.Now.AddHours(-12).AddSeconds(-1).ToString(), true));
+        PlayerPrefs.SetString("S1", Hashing.Encrypt(DateTime.Now.AddHours(-12).AddSeconds(-1).ToString(CultureInfo.InvariantCulture), true));
         PlayerPrefs.Save();
         game.Restart();
         game.Do("load Spin");
@@ -122,11 +123,25 @@ public class SpinTests
         Assert.True(timer.MenuGiftLimited && timer.BuyCoinGiftLimited);
         Assert.False(timer.SpinLimited);
 
-        PlayerPrefs.SetString("G1", DateTime.Now.AddHours(-1).ToString());
+        PlayerPrefs.SetString("G1", DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
         game.Restart();
         Assert.False(game.Get<GiftTimer>().MenuGiftLimited);
         Assert.True(game.Get<GiftTimer>().BuyCoinGiftLimited);
         Assert.False(PlayerPrefs.HasKey("G1"));
+    }
+
+    [Fact]
+    public void LimitsHoldWhenTheDeviceChangesRegionBetweenRuns()
+    {
+        var game = new Game();
+        Game.InRegion("de-DE", () => game.Do("press GiftTimer.SetMenuGiftLimit", "press GiftTimer.SetSpinLimited", "press Profile.SetTotalLife 0", "press LifeLimit.SetStartTime 1"));
+        Game.InRegion("en-US", () =>
+        {
+            game.Restart();
+            Assert.True(game.Get<GiftTimer>().MenuGiftLimited && game.Get<GiftTimer>().SpinLimited);
+            game.Do("load SelectLevel", "press SelectLevel.StartLevel 0");
+            Assert.True(game.Shown("LifeLimitPanel"));
+        });
     }
 }
