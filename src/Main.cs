@@ -65,7 +65,7 @@ public class Main : MonoBehaviour
 
     private bool showHelp;
     private bool showResultDialog;
-    private int currenGuard;
+    private int currentGuard;
     void Start()
     {
         Profile.Instance.StopMusicMenu();
@@ -73,8 +73,8 @@ public class Main : MonoBehaviour
         totalLife = Profile.Instance.GetTotalLife();
         // Guard is stored zero-based, so one is added. Guard 1 keeps coinPercent at 0, so a new
         // high score pays 1000 coins. Guard 3 pays 1400.
-        currenGuard = Profile.Instance.GetCurrentGuard() + 1;
-        switch (currenGuard)
+        currentGuard = Profile.Instance.GetCurrentGuard() + 1;
+        switch (currentGuard)
         {
             case 2:
                 coinPercent = 200;
@@ -86,9 +86,9 @@ public class Main : MonoBehaviour
                 coinPercent = 600;
                 break;
         }
-        Invoke("PlayMainMudic", 10);
-        GlassFrame.sprite = Resources.Load<Sprite>(string.Format(@"PackAssets\Pack1\GlassFrame{0}", currenGuard));
-        Avatar.sprite = Resources.Load<Sprite>(string.Format(@"PackAssets\Pack1\Avatar{0}", currenGuard));
+        Invoke("PlayMainMusic", 10);
+        GlassFrame.sprite = Resources.Load<Sprite>(string.Format(@"PackAssets\Pack1\GlassFrame{0}", currentGuard));
+        Avatar.sprite = Resources.Load<Sprite>(string.Format(@"PackAssets\Pack1\Avatar{0}", currentGuard));
         currentLevel = Profile.Instance.CurrentLevel;
         SetBackground(currentLevel);
         highScore = Profile.Instance.GetLevelScore(currentLevel);
@@ -116,13 +116,13 @@ public class Main : MonoBehaviour
                 switch (Profile.Instance.HelpStage)
                 {
                     case 1:
-                        lstPerfabCharacter[0].StopCharacterStatus(false);
+                        lstCharacter[0].StopCharacterStatus(false);
                         // This lets the next tutorial character appear 2 seconds after the stopped
                         // one is released.
                         nextGenerate = 2;
                         break;
                     case 3:
-                        lstPerfabCharacter[0].StopCharacterStatus(false);
+                        lstCharacter[0].StopCharacterStatus(false);
                         Profile.Instance.HelpStage++;
                         Invoke("ShowHelpStep", 4);
                         break;
@@ -138,12 +138,12 @@ public class Main : MonoBehaviour
 
         });
 
-        dragManager.CheckStartDragging((int dragedToolCount) =>
+        dragManager.CheckStartDragging((int draggedToolCount) =>
         {
             // Only six click sounds exist, so larger drags reuse the sixth.
-            if (dragedToolCount <= 6)
+            if (draggedToolCount <= 6)
             {
-                audioRedToolClick.clip = Resources.Load<AudioClip>(string.Format(@"Sounds\RedToolClilck{0}", dragedToolCount));
+                audioRedToolClick.clip = Resources.Load<AudioClip>(string.Format(@"Sounds\RedToolClilck{0}", draggedToolCount));
             }
             else
             {
@@ -151,7 +151,7 @@ public class Main : MonoBehaviour
             }
             audioRedToolClick.Play();
 
-            currentToolCount = dragedToolCount;
+            currentToolCount = draggedToolCount;
             switch (Profile.Instance.HelpStage)
             {
                 case 1:
@@ -167,7 +167,7 @@ public class Main : MonoBehaviour
                     }
             }
 
-            timerObject.ShowRatio(dragedToolCount);
+            timerObject.ShowRatio(draggedToolCount);
             // The first callback runs when the drag timer runs out. The second plays the warning
             // sound, and timeIsUp keeps it from restarting every tick.
             timerObject.ShowTimer(() =>
@@ -250,14 +250,14 @@ public class Main : MonoBehaviour
             {
                 // Layer mask 1 means only colliders on the Default layer can hit the tutorial's
                 // continue button.
-                RaycastHit2D hit_2 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, 1);
-                if (hit_2.collider!=null)
+                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, 1);
+                if (hit.collider!=null)
                 { 
-                if (hit_2.collider.name == "ContinueButton")
+                if (hit.collider.name == "ContinueButton")
                 {
-                    restat = false;
+                    canRestart = false;
                     HelpResultLevel.SetActive(false);
-                    FinishLevelMassage();
+                    FinishLevelMessage();
                 }
                 }
             }
@@ -268,12 +268,12 @@ public class Main : MonoBehaviour
         {
             // Results wait until every character has left. currentToolCount keeps the count from
             // the last drag start.
-            if (!showResultDialog && lstPerfabCharacter.Count == 0)
+            if (!showResultDialog && lstCharacter.Count == 0)
             {
                 showResultDialog = true;
                 if (currentToolCount > 0)
                 {
-                    Invoke("FinishLevelMassage", 2f);
+                    Invoke("FinishLevelMessage", 2f);
                     dragManager.DestroyItems();
 
                     // Remaining green tools are scored as a single hit at the last tool's
@@ -297,7 +297,7 @@ public class Main : MonoBehaviour
                 else
                 {
                     // A shorter delay is used here because no explosion has to play first.
-                    Invoke("FinishLevelMassage", 0.5f);
+                    Invoke("FinishLevelMessage", 0.5f);
 
                 }
             }
@@ -309,8 +309,8 @@ public class Main : MonoBehaviour
         {
             if (helpMode)
             {
-                var clonecCount = lstPerfabCharacter.Count - 1;
-                var currentCharacter = lstPerfabCharacter[clonecCount];
+                var lastIndex = lstCharacter.Count - 1;
+                var currentCharacter = lstCharacter[lastIndex];
                 // The compared x is always 0, so each tutorial character stops once it crosses
                 // world x 0. showHelp keeps this to once per character.
                 if (!showHelp && currentCharacter.transform.position.x > new Vector3(0, Screen.width / 2).x)
@@ -352,7 +352,7 @@ public class Main : MonoBehaviour
                     Time.timeScale = 1;
                     nextGenerate = 5;
                     ResetGlassParent(true);
-                    foreach (var item in lstPerfabCharacter)
+                    foreach (var item in lstCharacter)
                     {
                         if (item != null)
                         {
@@ -401,7 +401,7 @@ public class Main : MonoBehaviour
         scorePanel.SetScore(levelScore);
 
         // The best score is saved as soon as it is passed. highScore keeps the value from the
-        // start of the level, and FinishLevelMassage compares against it to decide the coin
+        // start of the level, and FinishLevelMessage compares against it to decide the coin
         // reward.
         if (levelScore > highScore)
         {
@@ -409,16 +409,16 @@ public class Main : MonoBehaviour
         }
 
     }
-    private bool restat = true;
+    private bool canRestart = true;
     public void RestartGame()
     {
-        if (restat)
+        if (canRestart)
         {
             SceneManager.LoadScene("Main");
         }
     }
 
-    private void PlayMainMudic()
+    private void PlayMainMusic()
     {
         audioMainMusic.Play();
     }
@@ -499,7 +499,7 @@ public class Main : MonoBehaviour
             GlassPatternNormal.SetActive(true);
         }
     }
-    private void FinishLevelMassage()
+    private void FinishLevelMessage()
     {
         if (levelScore > highScore)
         {
@@ -519,7 +519,7 @@ public class Main : MonoBehaviour
         endLevelPanel.gameObject.SetActive(true);
 
     }
-    private void GameOverLevelMassage()
+    private void GameOverLevelMessage()
     {
         resultLevelPanel.txtScore.text = levelScore.ToString();
         resultLevelPanel.txtCoin.text = "0";
@@ -528,9 +528,9 @@ public class Main : MonoBehaviour
         // current guard. Update then polls until the lock ends.
         if (totalLife == 0)
         {
-            restat = false;
+            canRestart = false;
             btnRestart.sprite = Resources.Load<Sprite>(@"Result\btnRestartFalse");
-            LifeLimit.Instance.SetStartTime(currenGuard);
+            LifeLimit.Instance.SetStartTime(currentGuard);
             lifeLimit = true;
             resultLevelPanel.gameObject.SetActive(true);
             return;
@@ -549,11 +549,11 @@ public class Main : MonoBehaviour
         {
             coinPanel.DecCoinAnimation(1000);
             resultLevelPanel.gameObject.SetActive(false);
-            foreach (var item in lstPerfabCharacter)
+            foreach (var item in lstCharacter)
             {
                 Destroy(item.gameObject);
             }
-            lstPerfabCharacter.Clear();
+            lstCharacter.Clear();
             StartLevel = true;
             levelFinished = false;
             life++;
@@ -577,7 +577,7 @@ public class Main : MonoBehaviour
         SceneManager.LoadScene("SelectLevel");
     }
 
-    private List<Character> lstPerfabCharacter = new List<Character>();
+    private List<Character> lstCharacter = new List<Character>();
     List<string> lstLevelCharactersInfo = new List<string>();
     private int enemyCounter;
     private int totalEnemy;
@@ -597,9 +597,9 @@ public class Main : MonoBehaviour
             nextGenerate = 4;
             var bonosAddress = string.Format(@"Characters/Pack{0}/Bonos/Bonos", pack);
             string bonosType = characterInfo[0].Substring(1, 1);
-            Bonos mutationBonozePrefab = Resources.Load<Bonos>(bonosAddress);
+            Bonos bonosPrefab = Resources.Load<Bonos>(bonosAddress);
             var startPoint = new Vector3(-15, 1.2f, 10);
-            Bonos clonedBonos = Instantiate(mutationBonozePrefab, startPoint, transform.rotation);
+            Bonos clonedBonos = Instantiate(bonosPrefab, startPoint, transform.rotation);
             lstBonos.Add(clonedBonos);
             
             BonosTypes clonedBonosType = bonos;
@@ -671,7 +671,7 @@ public class Main : MonoBehaviour
             // The map's numbers use a decimal point whatever the device's region.
             speed = float.Parse(characterInfo[3], CultureInfo.InvariantCulture);
             nextGenerate = float.Parse(characterInfo[4], CultureInfo.InvariantCulture);
-            float characotrSpeed = 1;
+            float motionSpeed = 1;
             // A bonus that is active when a character spawns changes that character's tools or
             // speed before it is shown.
             if (bonosTime)
@@ -687,7 +687,7 @@ public class Main : MonoBehaviour
                         redTools.Clear();
                         break;
                     case BonosTypes.Slowmotion:
-                        characotrSpeed = 0.5f;
+                        motionSpeed = 0.5f;
                         speed = 0.03f;
                         break;
                     case BonosTypes.AddLife:
@@ -711,7 +711,7 @@ public class Main : MonoBehaviour
             Character characterPrefab = Resources.Load<Character>(cAddress);
             var startPoint = new Vector3(-15, 0, 10);
             Character clonedCharacter = Instantiate(characterPrefab, startPoint, transform.rotation);
-            lstPerfabCharacter.Add(clonedCharacter);
+            lstCharacter.Add(clonedCharacter);
 
             clonedCharacter.ShowRedTools(redTools);
             clonedCharacter.ShowGreenTools(greenTools);
@@ -732,8 +732,8 @@ public class Main : MonoBehaviour
 
             clonedCharacter.Run(() =>
               {
-                  lstPerfabCharacter.Remove(clonedCharacter);
-              }, mode, speed, characotrSpeed);
+                  lstCharacter.Remove(clonedCharacter);
+              }, mode, speed, motionSpeed);
 
             clonedCharacter.CheckRedToolsColide(() =>
             {
@@ -777,13 +777,13 @@ public class Main : MonoBehaviour
             // The total is only lowered once all 4 lives of the level are gone.
             totalLife--;
             Profile.Instance.SetTotalLife(totalLife);
-            Invoke("GameOverLevelMassage", 2f);
+            Invoke("GameOverLevelMessage", 2f);
         }
     }
 
     private void StopCharacters(bool status)
     {
-        foreach (var item in lstPerfabCharacter)
+        foreach (var item in lstCharacter)
         {
             if (item != null)
             {
