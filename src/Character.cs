@@ -141,7 +141,7 @@ public class Character: MonoBehaviour {
 
     }
 
-    public void CheckRedToolsColide(System.Action Checker) {
+    public void CheckRedToolsCollide(System.Action Checker) {
         this.CheckCollide = Checker;
     }
 

@@ -5,7 +5,7 @@ public class CoinFly : MonoBehaviour {
 	public Image coinFlyUp;
 	public Image coinFlyCenter;
 
-	public void ShowCneterCoinFly() {
+	public void ShowCenterCoinFly() {
 		coinFlyCenter.gameObject.SetActive (true);
 		Invoke ("HideCoinFly",3f);
 	}

@@ -31,7 +31,7 @@ public class CollideDetector : MonoBehaviour {
         CheckerOnThrow = Checker;
     }
 
-    public void DisableCheckColide() {
+    public void DisableCheckCollide() {
         CheckerOnThrow = null;
     }
 

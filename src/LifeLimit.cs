@@ -28,9 +28,9 @@ public class LifeLimit : MonoBehaviour
     /// Guard 1 to 4 gives a 30, 20, 15 or 10 minute lock. Any other value leaves TimeLimit
     /// unchanged.
     /// </summary>
-    public void SetStartTime(int Guard)
+    public void SetStartTime(int guard)
     {
-        switch (Guard)
+        switch (guard)
         {
             case 1:
                 TimeLimit = TimeSpan.Parse("00:30:00");
@@ -59,7 +59,7 @@ public class LifeLimit : MonoBehaviour
         {
             TimeLimit = TimeSpan.Parse(PlayerPrefs.GetString("lt1"), CultureInfo.InvariantCulture);
         }
-        isLifeLimited = GetLifLimitStatus();
+        isLifeLimited = GetLifeLimitStatus();
     }
     private void Update()
     {
@@ -76,7 +76,7 @@ public class LifeLimit : MonoBehaviour
             }
         }
     }
-    public bool GetLifLimitStatus()
+    public bool GetLifeLimitStatus()
     {
         if (PlayerPrefs.HasKey("st1"))
         {

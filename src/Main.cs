@@ -199,7 +199,7 @@ public class Main : MonoBehaviour
             }, 6);
         });
 
-        dragManager.CheckEndtDragging(() =>
+        dragManager.CheckEndDragging(() =>
         {
             audioToolThrowUp.Play();
             timerObject.HideTimer();
@@ -237,7 +237,7 @@ public class Main : MonoBehaviour
         // select scene is loaded.
         if (lifeLimit)
         {
-            if (!LifeLimit.Instance.GetLifLimitStatus())
+            if (!LifeLimit.Instance.GetLifeLimitStatus())
             {
                 SceneManager.LoadScene("SelectLevel");
             }
@@ -735,7 +735,7 @@ public class Main : MonoBehaviour
                   lstCharacter.Remove(clonedCharacter);
               }, mode, speed, motionSpeed);
 
-            clonedCharacter.CheckRedToolsColide(() =>
+            clonedCharacter.CheckRedToolsCollide(() =>
             {
                 LoseLife();
             });

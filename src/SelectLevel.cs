@@ -138,7 +138,7 @@ public class SelectLevel : MonoBehaviour
 
     private bool CheckLifeLimit()
     {
-        return LifeLimit.Instance.GetLifLimitStatus();
+        return LifeLimit.Instance.GetLifeLimitStatus();
     }
 
     public void CloseInternetConnectionErrorDialog()
@@ -158,7 +158,7 @@ public class SelectLevel : MonoBehaviour
     public void StartLevel(int index)//start any level
     {
         Profile.Instance.CurrentLevel = index;
-        if (LifeLimit.Instance.GetLifLimitStatus())
+        if (LifeLimit.Instance.GetLifeLimitStatus())
         {
             // Resource names are 1-based, so guard 0 uses BodyguardAsset1.
             imgBodyGuard.sprite = Resources.Load<Sprite>(string.Format("Bodyguard\\BodyguardAsset{0}", Profile.Instance.GetCurrentGuard() + 1));

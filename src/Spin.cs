@@ -115,7 +115,7 @@ public class Spin : MonoBehaviour
         imgWin.gameObject.SetActive(true);
         rewardMessage.ShowRewardMessage(() =>
         {
-            coinFly.ShowCneterCoinFly();
+            coinFly.ShowCenterCoinFly();
 
             Invoke("ShowOffer", 4);
         }

@@ -12,8 +12,8 @@ public class Splash : MonoBehaviour
     void Start()
     {
         // These are static Firebase events. The handlers only log tokens and messages.
-        FirebaseMessaging.TokenReceived += OnTokenRecieved;
-        FirebaseMessaging.MessageReceived += OnMessageRecieved;
+        FirebaseMessaging.TokenReceived += OnTokenReceived;
+        FirebaseMessaging.MessageReceived += OnMessageReceived;
     }
 
     void Update()
@@ -25,11 +25,11 @@ public class Splash : MonoBehaviour
         }
     }
 
-    public void OnTokenRecieved(object sender, Firebase.Messaging.TokenReceivedEventArgs token)
+    public void OnTokenReceived(object sender, Firebase.Messaging.TokenReceivedEventArgs token)
     {
         UnityEngine.Debug.Log("Recieved Token: " + token.Token);
     }
-    public void OnMessageRecieved(object sender, Firebase.Messaging.MessageReceivedEventArgs e)
+    public void OnMessageReceived(object sender, Firebase.Messaging.MessageReceivedEventArgs e)
     {
         UnityEngine.Debug.Log("Recieved Message From: " + e.Message);
     }

@@ -31,7 +31,7 @@ public class ToolsDrag : MonoBehaviour
         startDragging = checker;
     }
 
-    public void CheckEndtDragging(Action checker)
+    public void CheckEndDragging(Action checker)
     {
         endDragging = checker;
     }
@@ -118,7 +118,7 @@ public class ToolsDrag : MonoBehaviour
         chain = new List<Tool>();
         foreach (Tool tool in removed)
         {
-            tool.GetComponent<CollideDetector>().DisableCheckColide();
+            tool.GetComponent<CollideDetector>().DisableCheckCollide();
             tool.gameObject.SetActive(false);
             if (homes[tool].Item1 == null)
             {
