@@ -51,13 +51,13 @@ public class Leaderboard: MonoBehaviour {
         //// Login With Playfab
         var request = new LoginWithCustomIDRequest { CustomId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true, TitleId = PlayFabSettings.TitleId };
         PlayFabClientAPI.LoginWithCustomID(request, result => {
-            var request1 = new UpdateUserDataRequest {
+            var dataRequest = new UpdateUserDataRequest {
                 Data = new Dictionary<string, string>() {
                 {"HighScore",playerHighScore.ToString()},  {"coin",playerCoin.ToString()}
             }
             };
 
-            PlayFabClientAPI.UpdateUserData(request1, result2 => {
+            PlayFabClientAPI.UpdateUserData(dataRequest, dataResult => {
                 PlayFabClientAPI.GetAccountInfo(new GetAccountInfoRequest(), OnGetAccountInfoSuccess, OnPlayFabError, null, null);
             }, error => {
                 OnPlayFabError(error);
@@ -135,7 +135,7 @@ public class Leaderboard: MonoBehaviour {
     private void OnGetAccountInfoSuccess(GetAccountInfoResult result) {
         playfabID = result.AccountInfo.PlayFabId;
 
-        txtID.text = playfabID.ToString();
+        txtID.text = playfabID;
         SetDisplayName(userName);
 
         imgLoading.gameObject.SetActive(false);
@@ -148,9 +148,9 @@ public class Leaderboard: MonoBehaviour {
         var request = new GetUserDataRequest() {
             PlayFabId = playfabID, Keys = null
         };
-        PlayFabClientAPI.GetUserData(request, (resultr) => {
-            if (resultr.Data != null && resultr.Data.Count > 0) {
-                foreach (var item in resultr.Data) {
+        PlayFabClientAPI.GetUserData(request, (result) => {
+            if (result.Data != null && result.Data.Count > 0) {
+                foreach (var item in result.Data) {
                     if (item.Key == "coin") {
                         int coin = int.Parse(item.Value.Value);
                         if (coin > playerCoin) {

@@ -160,9 +160,9 @@ public class Spin : MonoBehaviour
 
     public void StartSpin()//start spin
     {
-        Vector3 aVec = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        RaycastHit2D aOBj = Physics2D.Raycast(new Vector2(aVec.x, aVec.y), Vector2.zero);
-        if (aOBj.collider != null && aOBj.collider.name == "Spin_Button0")//hit spin button
+        Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        RaycastHit2D hit = Physics2D.Raycast(new Vector2(point.x, point.y), Vector2.zero);
+        if (hit.collider != null && hit.collider.name == "Spin_Button0")//hit spin button
         {
             showRewardMessage = false;
             // Blocks further spins until ShowVideo, or the end of the limit, re-enables them.
