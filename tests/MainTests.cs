@@ -36,7 +36,7 @@ public class MainTests
 
     private static string Hold(Component tool, float seconds)
     {
-        return "drag " + At(tool) + string.Concat(Enumerable.Repeat(" -5 -2", (int)(seconds * 60)));
+        return "drag " + At(tool) + string.Concat(Enumerable.Repeat(" -5 -2", (int)Math.Round(seconds / Engine.FrameLength)));
     }
 
     [Fact]
