@@ -48,10 +48,10 @@ namespace UnityEngine
             for (bool again = true; again;)
             {
                 again = false;
-                foreach (MonoBehaviour b in Live().Where(b => !b.awoken)) { b.awoken = again = true; Send(b, "Awake"); }
-                foreach (MonoBehaviour b in Live().Where(b => b.awoken && !b.started)) { b.started = again = true; Send(b, "Start"); }
+                foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => !b.awoken)) { b.awoken = again = true; Send(b, "Awake"); }
+                foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.awoken && !b.started)) { b.started = again = true; Send(b, "Start"); }
             }
-            foreach (MonoBehaviour b in Live().Where(b => b.started)) if (b.gameObject.activeInHierarchy) Send(b, "Update");
+            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.started)) if (b.gameObject.activeInHierarchy) Send(b, "Update");
 
             var due = invokes.Where(i => i.Item3 <= time + 1e-4f).OrderBy(i => i.Item3).ToList();
             invokes.RemoveAll(due.Contains);
@@ -62,16 +62,17 @@ namespace UnityEngine
             return SceneManager.Apply();
         }
 
-        private static List<MonoBehaviour> Live()
+        // The components of that type on the active objects.
+        internal static List<T> Live<T>()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
         // Every pair of active colliders that starts to overlap tells the behaviours of both. The
         // colliders come in the objects' order, so a pair is the same tuple every frame.
         private static void Trigger()
         {
-            var colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>()).ToList();
+            var colliders = Live<Collider2D>();
             var now = new HashSet<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)

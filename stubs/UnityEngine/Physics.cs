@@ -42,8 +42,7 @@ namespace UnityEngine
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = 0)
         {
-            return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>())
-                .Where(c => c.Holds(origin)).Select(c => new RaycastHit2D { collider = c }).ToArray();
+            return Engine.Live<Collider2D>().Where(c => c.Holds(origin)).Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
     }
 }
